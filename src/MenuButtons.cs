@@ -20,9 +20,7 @@ public class MenuButtons : MonoBehaviour
     {
         if (toggle != null)
         {
-            // Here GoodGraphics defaults to 0 when missing, but ChangeGraphics defaults to 1, so
-            // the two can disagree.
-            if (PlayerPrefs.GetInt("GoodGraphics") == 0)
+            if (PlayerPrefs.GetInt("GoodGraphics", 1) == 0)
             {
                 toggle.isOn = false;
             }
