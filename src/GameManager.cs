@@ -67,14 +67,14 @@ public class GameManager : MonoBehaviour
         // WaveEnemies is WaveMinEnemies + 2 * Wave, giving 6 on wave 1 and 10 on wave 3.
         WaveEnemies = WaveMinEnemies + (2 * Wave);
         gun.GetComponent<ShootBullet>().ShootingType = shootingType;
-        // Rolls three distinct upgrade ids from 1 to 5, checked against up1 and up2, and assigns
-        // one to each button.
+        // Rolls three distinct upgrade ids from 1 to 5 (1 to 4 once both modes are unlocked),
+        // checked against up1 and up2, and assigns one to each button.
         foreach (GameObject Upgrade in Upgrades)
         {
             int upgradeNumber = Random.Range(1, 6);
             // The check against up1 and up2 keeps the three offers from repeating, and the 0 start
             // values never clash because the roll is at least 1.
-            while (upgradeNumber == up1 || upgradeNumber == up2)
+            while (upgradeNumber == up1 || upgradeNumber == up2 || (upgradeNumber == 5 && Firingtype == 123))
             {
                 upgradeNumber = Random.Range(1, 6);
             }

@@ -256,8 +256,9 @@ public class GameTests
         Assert.False(Find<Button>("Upgrade 2").interactable);
         Do("click Upgrade 1", "click Upgrade 3");
         Assert.Equal(picked, Mods);
-        for (int load = 0; load < 20; load++)
+        for (int load = 0; load < 30; load++)
         {
+            if (load == 10) GameManager.Firingtype = 123; // both modes unlocked
             NextWave();
             Assert.Equal(3, Manager.Upgrades.Select(u => u.GetComponent<UpgradeButton>().ButtonUpgrade).Distinct().Count());
         }
