@@ -181,17 +181,17 @@ public class GameManager : MonoBehaviour
         ShowModes();
     }
     /// <summary>
-    /// Upgrade is the slot number from 1 to 3 and indexes Upgrades[Upgrade - 1]. Allreadychoose
+    /// slot is the button number from 1 to 3 and indexes Upgrades[slot - 1]. Allreadychoose
     /// allows one pick per wave.
     /// </summary>
-    public void ApplyUpgrade(int Upgrade)
+    public void ApplyUpgrade(int slot)
     {
         if (Allreadychoose == false) 
         {
-            Button button = Upgrades[Upgrade - 1].GetComponent<Button>();
-            UpgradeButton type = Upgrades[Upgrade - 1].GetComponent<UpgradeButton>();
+            Button button = Upgrades[slot - 1].GetComponent<Button>();
+            UpgradeButton type = Upgrades[slot - 1].GetComponent<UpgradeButton>();
             Allreadychoose = true;
-            switch (Upgrade)
+            switch (slot)
             {
                 case 1:
                     switch (type.ButtonUpgrade)
