@@ -11,8 +11,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test for each job of ../shared/GAME.md, through the start's scenes, commands and frames,
-/// then the rules the jobs rest on.
+/// One test for each thing the game does, through the start's scenes, commands and frames,
+/// then the rules those rest on.
 /// </summary>
 public class GameTests
 {
@@ -76,7 +76,7 @@ public class GameTests
         Do("wait 0.02");
     }
 
-    [Fact] // job 1
+    [Fact]
     public void MenuComesFirstAndShowsTheBestWave()
     {
         Assert.Equal("Best Wave - 0", Find<TMP_Text>("Best Wave").text);
@@ -85,7 +85,7 @@ public class GameTests
         Assert.Equal("Best Wave - 3", Find<TMP_Text>("Best Wave").text);
     }
 
-    [Fact] // job 2, a fresh install
+    [Fact]
     public void FreshInstallHasGoodGraphicsOnTheToggleAndTheCamera()
     {
         Do("click Settings");
@@ -93,7 +93,7 @@ public class GameTests
         Assert.Equal(LayerMask.NameToLayer("pp"), GameObject.Find("Main Camera").layer);
     }
 
-    [Fact] // job 2
+    [Fact]
     public void SettingsAreSavedAppliedAndComeBack()
     {
         Do("click Settings", "toggle Graphics", "slide Volume -20", "click Back");
@@ -110,7 +110,7 @@ public class GameTests
         Assert.Equal(0, GameObject.Find("Main Camera").layer);
     }
 
-    [Fact] // job 3
+    [Fact]
     public void VideosOpensTheLinkAndQuitEndsTheRun()
     {
         var printed = Printed();
@@ -119,7 +119,7 @@ public class GameTests
         Assert.True(Application.quit);
     }
 
-    [Fact] // job 4
+    [Fact]
     public void PlayStartsANewRunAtWaveOne()
     {
         GameManager.Wave = 5;
@@ -134,7 +134,7 @@ public class GameTests
         Assert.Equal(0, Spawner.CurEntities);
     }
 
-    [Fact] // job 5
+    [Fact]
     public void PlayerMovesWithTheAxesAndTheCameraAndCursorFollow()
     {
         PlayQuiet();
@@ -147,7 +147,7 @@ public class GameTests
         Assert.Equal(position, GameObject.Find("cursor").transform.position);
     }
 
-    [Fact] // job 6, single fire
+    [Fact]
     public void SingleFireShootsAtTheMouseWithItsCooldown()
     {
         PlayQuiet();
@@ -163,7 +163,7 @@ public class GameTests
         Assert.Empty(Tagged("PlrBullet"));
     }
 
-    [Fact] // job 6, auto and multi
+    [Fact]
     public void AutoRepeatsWhileHeldAndMultiSpreads()
     {
         PlayQuiet();
@@ -179,7 +179,7 @@ public class GameTests
         Assert.Equal(11, Tagged("PlrBullet").Length); // TimesToShoot + 1
     }
 
-    [Fact] // job 7
+    [Fact]
     public void SpawnersSendTheWaveTotalWithKindsByWave()
     {
         Do("click Play", "wait 5");
@@ -192,7 +192,7 @@ public class GameTests
         Assert.All(Enemies, enemy => Assert.InRange(enemy.enemyType, 0, 1));
     }
 
-    [Fact] // job 8
+    [Fact]
     public void EnemiesChaseStopInsideTheStopSensorAndShootByType()
     {
         PlayQuiet();
@@ -212,7 +212,7 @@ public class GameTests
         Assert.True(single.canMove && !single.canShoot);
     }
 
-    [Fact] // job 9
+    [Fact]
     public void PlayerBulletsHurtAndTheLastKillCompletesTheWave()
     {
         var printed = Printed();
@@ -242,7 +242,7 @@ public class GameTests
         Assert.True(Tagged("PlrBullet").Length <= bullets);
     }
 
-    [Fact] // job 10
+    [Fact]
     public void ContinueOffersThreeDifferentUpgradesAndOnePickApplies()
     {
         PlayQuiet();
@@ -264,7 +264,7 @@ public class GameTests
         }
     }
 
-    [Fact] // job 11
+    [Fact]
     public void ChosenFireModeHoldsFromTheNextWave()
     {
         PlayQuiet();
@@ -278,7 +278,7 @@ public class GameTests
         Assert.Equal(2, Find<ShootBullet>("cursor").ShootingType);
     }
 
-    [Fact] // job 12
+    [Fact]
     public void NextWaveKeepsTheModifiers()
     {
         PlayQuiet();
@@ -289,7 +289,7 @@ public class GameTests
         Assert.Equal(new[] { 1, 1.3f, 1, 1, 13 }, Mods);
     }
 
-    [Fact] // job 13
+    [Fact]
     public void EnemyBulletsHurtThePlayerAndDeathSavesTheBestWave()
     {
         PlayerPrefs.SetFloat("BestWave", 3);
@@ -314,7 +314,7 @@ public class GameTests
         Assert.Equal(4, PlayerPrefs.GetFloat("BestWave"));
     }
 
-    [Fact] // job 14
+    [Fact]
     public void PauseStopsTimeResumeGoesOnAndMenuGoesBack()
     {
         PlayQuiet();
